@@ -19,11 +19,15 @@ namespace Crosspromo
         public GameObject               BannerPanel;
         public GameObject               LoadingAnimation;
         public GameObject               NoConnection;
+        public GameObject               FacebookButton;
+        public GameObject               TwitterButton;
     
         void Start()
         {
             LoadingAnimation.SetActive(true);
             NoConnection.SetActive(false);
+            FacebookButton.SetActive(Main.facebookButton);
+            TwitterButton.SetActive(Main.twitterButton);
             crossLinksXMLDownloader.OnCrossLinksXMLDownloaded  += OnCrossLinksXMLLoaded;
             crossLinksXMLDownloader.OnCrossLinksXmlDownloadFailed += OnCrossLinksXmlDownloadFailed;
             bannerXMLDownloader.OnBannerXMLDownloaded          += OnBannerXMLLoaded;

@@ -10,6 +10,17 @@ namespace Crosspromo
         Android
     }
 
+    //Тип отчета
+    public enum ReportType
+    {
+        AppStart,
+        AppInstall,
+        PushShow,
+        PushTransition,
+        CrosspromoTransition,
+        BannerTransition
+    }
+
     //Тип пуша
     public class PushCampaign
     {

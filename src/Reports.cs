@@ -44,7 +44,7 @@ namespace Crosspromo
             string ReferralLink = currentPlugin.CallStatic<string>("GetReferralLink");
             if (ReferralLink != String.Empty)
             {
-                URL = Main.ServerURL + "ReportReceiver.php?platform=" + Main.platform + "&language=" + Main.systemLanguage + "&BundleName=" + Main.bundleId + "&ReportType=" + ReportType.AppInstall + "&RefLink=" +Uri.EscapeUriString(ReferralLink);
+                URL = Main.ServerURL + "ReportReceiver.php?platform=" + Main.platform + "&language=" + Main.systemLanguage + "&BundleName=" + Main.bundleId + "&ReportType=" + ReportType.AppInstall + "&RefLink=" +Uri.EscapeDataString(ReferralLink);
                 Debugger.Log("Application Start Report URL:" + URL);
                 WWWResult = new WWW(URL);
             }

@@ -12,7 +12,7 @@ namespace Crosspromo
             List<PushCampaign> ReturnValue = new List<PushCampaign>();
             try
             {
-                foreach (XmlNode startnode in PushCampaignXML.ChildNodes[1])
+                foreach (XmlNode startnode in PushCampaignXML.DocumentElement)
                 {
                     PushCampaign CurrentPushCampaign = new PushCampaign();
                     CurrentPushCampaign.AppName = startnode["AppName"].InnerText;
@@ -38,7 +38,7 @@ namespace Crosspromo
             List<CrossLink> ReturnValue = new List<CrossLink>();
             try
             {
-                foreach (XmlNode startnode in CrossLinksXML.ChildNodes[1])
+                foreach (XmlNode startnode in CrossLinksXML.DocumentElement)
                 {
                     CrossLink CurrentCrossLink = new CrossLink();
                     CurrentCrossLink.AppName = startnode["AppName"].InnerText;
@@ -63,7 +63,7 @@ namespace Crosspromo
             Banner ReturnValue = new Banner();
             try
             {
-                foreach (XmlNode startnode in BannerXML.ChildNodes[1])
+                foreach (XmlNode startnode in BannerXML.DocumentElement)
                 {
                     ReturnValue = new Banner
                     {

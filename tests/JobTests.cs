@@ -33,9 +33,9 @@ namespace Crosspromo.Tests
             Start();
             Assert.Equal(new[] { "ReportReceiver.php?" + Query + "&ReportType=AppStart" }, Server.Reports().Where(report => report.Contains("ReportType=App")));
 
-            AndroidJavaClass.InstallReferrer = "utm source=a b";
+            AndroidJavaClass.InstallReferrer = "utm_source=a b&utm_medium=c";
             Start();
-            Assert.Contains("ReportReceiver.php?" + Query + "&ReportType=AppInstall&RefLink=utm%20source=a%20b", Server.Reports());
+            Assert.Contains("ReportReceiver.php?" + Query + "&ReportType=AppInstall&RefLink=utm_source%3Da%20b%26utm_medium%3Dc", Server.Reports());
         }
 
         [Fact]
@@ -196,6 +196,7 @@ namespace Crosspromo.Tests
             {
                 XmlDocument document = new XmlDocument();
                 document.LoadXml(File.ReadAllText(Path.Combine(Data, file)));
+                document.RemoveChild(document.FirstChild); //Корень документа без объявления XML - первый узел
                 return document;
             }
             CrossLink racer = XMLParser.ParseCrossLinksXML(Load("CrossPromotionXMLOut.xml"))[1];

@@ -57,7 +57,7 @@ namespace Crosspromo
 
         public void OpenLink()
         {
-            Reports.ReportCrossLnikTransition(BundleName);
+            Reports.ReportCrossLinkTransition(BundleName);
             Application.OpenURL(ButtonURL);
         }
     }

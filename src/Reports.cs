@@ -20,7 +20,7 @@ namespace Crosspromo
             WWW WWWResult = new WWW(URL);
         }
 
-        public static void ReportCrossLnikTransition(string TargetBundleName)
+        public static void ReportCrossLinkTransition(string TargetBundleName)
         {
             string URL = Main.ServerURL + "ReportReceiver.php?platform=" + Main.platform + "&language=" + Main.systemLanguage + "&BundleName=" + Main.bundleId + "&ReportType=" + ReportType.CrosspromoTransition + "&TargetBundleName=" + TargetBundleName;
             Debugger.Log("Cross Link Transition Report URL:" + URL);

@@ -32,7 +32,7 @@ namespace Crosspromo
             CurrentPushCampaigns = XMLParser.ParsePushCampaignXML(ResultXML);
             foreach (PushCampaign CurrentPushCampaign in CurrentPushCampaigns)
             {
-                if (CurrentPushCampaign.isPassibleToShow())
+                if (CurrentPushCampaign.isPossibleToShow())
                 {
                     pushPanel.SetActive(true);
                     Main.ShowedInThisLaunch = true;

@@ -33,7 +33,7 @@ namespace Crosspromo
         public int ShowCount;
 
         //Проверка, можно ли показывать этот пуш
-        public bool isPassibleToShow()
+        public bool isPossibleToShow()
         {
             if (PlayerPrefs.HasKey(this.PushCampaignId))
             {

@@ -245,7 +245,7 @@ namespace Crosspromo.Tests
         public void CampaignIsAllowedUntilItsCountReachesShowCount()
         {
             PushCampaign campaign = new PushCampaign { PushCampaignId = "twice", ShowCount = 2 };
-            Assert.Equal(new[] { true, true, false }, new[] { campaign.isPassibleToShow(), campaign.isPassibleToShow(), campaign.isPassibleToShow() });
+            Assert.Equal(new[] { true, true, false }, new[] { campaign.isPossibleToShow(), campaign.isPossibleToShow(), campaign.isPossibleToShow() });
         }
 
         [Fact]

@@ -45,8 +45,7 @@ namespace Crosspromo
             {
                 if (IconFile.error == null)
                 {
-                    Sprite CurrentIconSprite = new Sprite();
-                    CurrentIconSprite        = Sprite.Create(IconFile.texture, new Rect(0, 0, IconFile.texture.width, IconFile.texture.height),Vector2.zero);
+                    Sprite CurrentIconSprite = Sprite.Create(IconFile.texture, new Rect(0, 0, IconFile.texture.width, IconFile.texture.height),Vector2.zero);
                     AppIcon.GetComponent<Image>().color  = new Color32(255, 255, 255, 255);
                     AppIcon.GetComponent<Image>().sprite = CurrentIconSprite;
                   

@@ -25,7 +25,7 @@ namespace Crosspromo
         void Start()
         {
             Main.SyladexCoin = this;
-            Debugger.Log("Позиция монетки:" + UnityEngine.RectTransformUtility.WorldToScreenPoint(null, transform.position));
+            Debugger.Log("Позиция монетки:" + RectTransformUtility.WorldToScreenPoint(null, transform.position));
             Main.SyladexCoinScreenPosition = RectTransformUtility.WorldToScreenPoint(MainCamera, transform.position);
         }
 

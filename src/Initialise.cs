@@ -9,15 +9,15 @@ namespace Crosspromo
         public bool crossPromoEnabled;
         public bool debugOn;
 
-        [HeaderAttribute("Bundles")]
+        [Header("Bundles")]
         public string androidBundleId;
         public string iosBundleId;
 
-        [HeaderAttribute("Facebook settings")]
+        [Header("Facebook settings")]
         public bool facebookButton              = true;
         public string facebookLink              = "https://www.facebook.com/samplegamesteam";
 
-        [HeaderAttribute("Twitter settings")]
+        [Header("Twitter settings")]
         public bool twitterButton               = true;
         public string twitterLink               = "https://twitter.com/samplegamesteam";
         
